@@ -12,7 +12,7 @@ public class MapDestructions : MonoBehaviour
 
     string[] rows;
 
-    string[] mapRows => rows ??= mapText.text.Replace("\r", "").TrimEnd('\n').Split('\n');
+    string[] mapRows => rows ??= mapText.text.TrimEnd('\n').Split('\n');
 
     /// <summary>
     /// True when any solid map pixel lies in columns x to x+width-1 and rows y-height+1 to y, with y
