@@ -30,15 +30,14 @@ public class SingleBigRocketManager : MonoBehaviour
 
     IEnumerator timer()
     {
-        // The cooldown is two seconds, but the fill below divides by three, so the ring starts
-        // about two thirds full.
+        // The cooldown is two seconds and the ring empties over it.
         remainingTime = 2f;
         perde.SetActive(true);        
         while (true)
         {
             yield return new WaitForEndOfFrame();               
             remainingTime -= Time.deltaTime;
-            outerCircleImage.fillAmount = remainingTime / 3f;
+            outerCircleImage.fillAmount = remainingTime / 2f;
             // The loop never exits; once the time runs out it keeps resetting to zero and a full
             // ring every frame until the next tap restarts it.
             if (remainingTime <= 0f)

@@ -16,7 +16,7 @@ public class UIManager : MonoBehaviour
     private bool isManagerInitialized;
 
     private double idleWinningPrize;
-    private bool isLastRewardCollected;
+    private bool isLastRewardCollected = true;
 
     //IdlePrize
     public Text idlePrizeText;
@@ -115,13 +115,13 @@ public class UIManager : MonoBehaviour
         {
             first_step_level = 29;
             second_step_level = 32;
-            third_step_level = 36;
+            third_step_level = 35;
         }
         else if (PLANET_LEVEL >= 37 && PLANET_LEVEL <= 48)
         {
             first_step_level = 37;
             second_step_level = 43;
-            third_step_level = 48;
+            third_step_level = 47;
         }
         else if (PLANET_LEVEL >= 49 && PLANET_LEVEL <= 60)
         {
@@ -301,6 +301,7 @@ public class UIManager : MonoBehaviour
         // Prizes under 5 are kept in the field but no popup is shown.
         if (idleWinningPrize >= 5)
         {
+            isLastRewardCollected = false;
             showIdlePrizeMoneyPopUp();
         }
     }
@@ -326,8 +327,8 @@ public class UIManager : MonoBehaviour
             return;
         }
 
-        // Until a reward is collected, the first saved time is kept, so the uncollected offline
-        // period keeps growing instead of being lost.
+        // Until a shown offline reward is collected, the first saved time is kept, so the
+        // uncollected offline period keeps growing instead of being lost.
         if (isLastRewardCollected)
         {
             LastOpenDate = DateTime.Now;
