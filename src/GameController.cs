@@ -38,7 +38,7 @@ public class GameController : MonoBehaviour
         {
             StartCoroutine(rocket(1));
             // Read again for each rocket, so upgrade 2 and the booster take effect.
-            yield return new WaitForSeconds(UpgradeValueManager.instance.getSpawnRatePerSecond());
+            yield return new WaitForSeconds(UpgradeValueManager.instance.getSpawnIntervalSeconds());
         }
     }
 

@@ -196,20 +196,20 @@ public class UpgradeValueManager : MonoBehaviour
         return Mathf.FloorToInt(damage);
     }
 
-    public float getSpawnRatePerSecond()
+    public float getSpawnIntervalSeconds()
     {
-        float spawnRate = 0.5f;
-        // Despite the name this value falls by 0.01 for each upgrade 2 level, halves while the
-        // booster is running, and never goes below 0.2.
-        spawnRate = 0.5f - (0.01f * UPGRADE_2_LEVEL);
+        float spawnInterval = 0.5f;
+        // The seconds between rockets fall by 0.01 for each upgrade 2 level, halve while the
+        // booster is running, and never go below 0.2.
+        spawnInterval = 0.5f - (0.01f * UPGRADE_2_LEVEL);
         
         if (UIManager.instance.boosterRemainingSeconds > 0)
         {
-            spawnRate /= 2;
+            spawnInterval /= 2;
         }
 
-        spawnRate = Mathf.Max(spawnRate, 0.2f);
-        return spawnRate;
+        spawnInterval = Mathf.Max(spawnInterval, 0.2f);
+        return spawnInterval;
 
     }
 

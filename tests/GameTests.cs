@@ -145,7 +145,7 @@ public class GameTests
 
         Scenes.run(3600);
         Assert.Equal("1 Min", ui.boosterTimerText.text);
-        Assert.Equal(0.49f, upgrades.getSpawnRatePerSecond(), 3);
+        Assert.Equal(0.49f, upgrades.getSpawnIntervalSeconds(), 3);
     }
 
     [Fact]
@@ -211,7 +211,7 @@ public class GameTests
         ui.PLANET_LEVEL = 10;
         Assert.Equal(2, upgrades.getDamageValue());
         PlayerPrefs.SetInt("UPGRADE_2_LEVEL", 40);
-        Assert.Equal(0.2f, upgrades.getSpawnRatePerSecond());
+        Assert.Equal(0.2f, upgrades.getSpawnIntervalSeconds());
         PlayerPrefs.SetInt("UPGRADE_3_LEVEL", 30);
         Assert.Equal(5, upgrades.getGravityExtraSpeed());
     }
