@@ -283,8 +283,7 @@ public class UIManager : MonoBehaviour
             return;
         }
 
-        double totalPassedSeconds = 0;         
-        totalPassedSeconds = (DateTime.Now - LastOpenDate).TotalSeconds;
+        double totalPassedSeconds = (DateTime.Now - LastOpenDate).TotalSeconds;
        
         Debug.Log(" $$$ totalPassedSeconds : " + totalPassedSeconds);
         // Offline time is capped at one day, and a clock moved backwards gives zero.
@@ -310,10 +309,9 @@ public class UIManager : MonoBehaviour
     {
         get
         {
-            DateTime date = DateTime.MinValue;
             // The date is stored with the device culture's default format and parsed back with the
             // same culture, so both sides must keep using the same conversion.
-            if (DateTime.TryParse(PlayerPrefs.GetString(nameof(LastOpenDate), DateTime.MinValue.ToString()), out date))
+            if (DateTime.TryParse(PlayerPrefs.GetString(nameof(LastOpenDate), DateTime.MinValue.ToString()), out DateTime date))
                 return date;
             return DateTime.MinValue;
         }

@@ -70,31 +70,30 @@ public class UpgradeValueManager : MonoBehaviour
         UIManager.instance.setMoney(localMoney);
 
         upgrade_1_panel.color = localMoney >= getUpgradeValue(1) ? enabledColor : disabledColor;
-        upgrade_1_level_text.text = "LVL" + UPGRADE_1_LEVEL + string.Empty;        
+        upgrade_1_level_text.text = "LVL" + UPGRADE_1_LEVEL;        
         upgrade_1_prize_text.text = "$ " + getUpgradeValue(1).ToString("N0");
 
         upgrade_2_panel.color = localMoney >= getUpgradeValue(2) ? enabledColor : disabledColor;
-        upgrade_2_level_text.text = "LVL" + UPGRADE_2_LEVEL + string.Empty;
+        upgrade_2_level_text.text = "LVL" + UPGRADE_2_LEVEL;
         upgrade_2_prize_text.text = "$ " + getUpgradeValue(2).ToString("N0");
 
         upgrade_3_panel.color = localMoney >= getUpgradeValue(3) ? enabledColor : disabledColor;
-        upgrade_3_level_text.text = "LVL" + UPGRADE_3_LEVEL + string.Empty;
+        upgrade_3_level_text.text = "LVL" + UPGRADE_3_LEVEL;
         upgrade_3_prize_text.text = "$ " + getUpgradeValue(3).ToString("N0");
 
         upgrade_4_panel.color = localMoney >= getUpgradeValue(4) ? enabledColor : disabledColor;
-        upgrade_4_level_text.text = "LVL" + UPGRADE_4_LEVEL + string.Empty;
+        upgrade_4_level_text.text = "LVL" + UPGRADE_4_LEVEL;
         upgrade_4_prize_text.text = "$ " + getUpgradeValue(4).ToString("N0");
 
         upgrade_5_panel.color = localMoney >= getUpgradeValue(5) ? enabledColor : disabledColor;
-        upgrade_5_level_text.text = "LVL" + UPGRADE_5_LEVEL + string.Empty;       
+        upgrade_5_level_text.text = "LVL" + UPGRADE_5_LEVEL;       
         upgrade_5_prize_text.text = "$ " + getUpgradeValue(5).ToString("N0");
     }
 
     public void upgradeButtonClicked(int upgradeType)
     {        
-        // The starting value is always overwritten by the matching case; an unknown type buys
-        // nothing.
-        double requiredMoneyValue = getUpgradeValue(1);
+        // An unknown type buys nothing.
+        double requiredMoneyValue;
         switch (upgradeType)
         {
             case 1:
@@ -198,10 +197,9 @@ public class UpgradeValueManager : MonoBehaviour
 
     public float getSpawnIntervalSeconds()
     {
-        float spawnInterval = 0.5f;
         // The seconds between rockets fall by 0.01 for each upgrade 2 level, halve while the
         // booster is running, and never go below 0.2.
-        spawnInterval = 0.5f - (0.01f * UPGRADE_2_LEVEL);
+        float spawnInterval = 0.5f - (0.01f * UPGRADE_2_LEVEL);
         
         if (UIManager.instance.boosterRemainingSeconds > 0)
         {
@@ -215,9 +213,8 @@ public class UpgradeValueManager : MonoBehaviour
 
     public float getGravityExtraSpeed()
     {
-        float gravityAffection = 0f;
         // Adds 0.2 per upgrade 3 level, capped at 5.
-        gravityAffection += 0.2f * (UPGRADE_3_LEVEL);   
+        float gravityAffection = 0.2f * UPGRADE_3_LEVEL;   
         gravityAffection = Mathf.Min(gravityAffection, 5);
         return gravityAffection;
     }
